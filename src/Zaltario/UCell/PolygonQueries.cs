@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Zaltario.UEvent;
-using Zaltario.UKalman;
 
 ///\addtogroup support_code
 ///@{
