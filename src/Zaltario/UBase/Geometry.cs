@@ -1,5 +1,19 @@
 namespace Zaltario.UBase
 {
+  /// <summary>
+  /// A location in space, as carried by location events and rows.
+  /// </summary>
+  public struct Position
+  {
+  }
+
+  /// <summary>
+  /// A rotation, as carried by a ULocation transform.
+  /// </summary>
+  public struct Quaternion
+  {
+  }
+
   public struct Vector2D
   {
     public double X { get; set; }
