@@ -49,6 +49,10 @@ namespace Zaltario.Tests
       Assert.Equal(new byte[] { 1, 2, 3 }, r.values_.Data);
 
       Assert.Equal(tag, RoundTrip<Tag, TalreLio.Zaltario.ULocationIntegration.Tag>(tag));
+      Zaltario.URep.Model2D drawing = new Zaltario.URep.Model2D(true);
+      Zaltario.URep.Model2D d2 = RoundTrip<Zaltario.URep.Model2D, TalreLio.Zaltario.URep.Model2D>(drawing);
+      Assert.Equal(drawing.Id, d2.Id);
+      Assert.Equal(drawing.DynamicType, d2.DynamicType);
       TagType type = new TagType(true);
       Assert.Equal(type, RoundTrip<TagType, TalreLio.Zaltario.UTagOperations.TagType>(type));
     }

@@ -1,6 +1,7 @@
 using Xunit;
 using Zaltario.UBase;
 using Zaltario.ULocationIntegration;
+using Zaltario.URep;
 using Zaltario.UTagOperations;
 
 namespace Zaltario.Tests
@@ -9,26 +10,32 @@ namespace Zaltario.Tests
   {
     public ObjectHandleTests()
     {
-      // The hierarchy as the UTagOperations schemas publish it.
-      Inheritance.Assert("UTagOperations::TagType", "UBase::Object");
+      // The model hierarchy as URep/Schema.cs publishes it.
+      Inheritance.Assert("URep::Model", "UBase::Object");
+      Inheritance.Assert("URep::BasicModel", "URep::Model");
+      Inheritance.Assert("URep::Model2D", "URep::BasicModel");
+      Inheritance.Assert("URep::Transparent", "UBase::Object");
       Inheritance.Globalise();
     }
 
     [Fact]
-    public void WidenedHandleNarrowsBackOnlyIntoItsOwnType()
+    public void WidenedHandleNarrowsIntoItsBaseTypesOnly()
     {
-      TagType type = new TagType(true);
-      Assert.False(type.Nil());
-      UObject widened = type;
-      Assert.Equal(new Symbol("UTagOperations::TagType"), widened.DynamicType);
+      Model2D drawing = new Model2D(true);
+      Assert.False(drawing.Nil());
+      UObject widened = drawing;
 
-      TagType back = new TagType();
-      back.Narrow(widened);
-      Assert.Equal(type, back);
+      Model model = new Model();
+      model.Narrow(widened);
+      Assert.Equal(drawing.Id, model.Id);
+      Assert.Equal(new Symbol("URep::Model2D"), model.DynamicType);
 
-      Tag tag = new Tag(7);
-      tag.Narrow(widened);
-      Assert.True(tag.Nil());
+      Transparent unrelated = new Transparent(true);
+      unrelated.Narrow(widened);
+      Assert.True(unrelated.Nil());
+      Model2D fromModel = new Model2D();
+      fromModel.Narrow(new Model(true));
+      Assert.True(fromModel.Nil());
     }
 
     [Fact]

@@ -13,7 +13,7 @@ namespace Zaltario.ULocation.CellData
 /// Dispatches incoming CellData remote calls to a ULocation.CellData.Server implementation and
 /// writes each reply to the sink.
 /// </summary>
-class _Server : Server
+class _Server : UNET.TES.Server
 {
 private Schema _schema;
 private ULocation.CellData.Server _server;
@@ -30,7 +30,7 @@ _server = _zs;
 /// <summary>
 /// Cell-bound variant. Schema.ConnectAsServer passes a service name prefixed with the cell's Id.
 /// </summary>
-internal _Server(Schema _zd, ULocation.CellData.Server _zs, string service_name, Cell cell) : base(_zd._zd, MulticastAssignment.AssignMcast(service_name), cell, service_name, "ULocation", "CellData", 0, true)
+internal _Server(Schema _zd, ULocation.CellData.Server _zs, string service_name, UCell.Cell cell) : base(_zd._zd, MulticastAssignment.AssignMcast(service_name), cell, service_name, "ULocation", "CellData", 0, true)
 {
 _schema = _zd;
 _server = _zs;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using Zaltario.UBase;
-using TalreLio.Zaltario.UBase;
 using TalreLio.Zaltario.ULocation.PerformanceData;
 using UNET.Services;
 using UNET.Marshalling;
