@@ -10,12 +10,8 @@ namespace Zaltario.Tests
   {
     public ObjectHandleTests()
     {
-      // The model hierarchy as URep/Schema.cs publishes it.
-      Inheritance.Assert("URep::Model", "UBase::Object");
-      Inheritance.Assert("URep::BasicModel", "URep::Model");
-      Inheritance.Assert("URep::Model2D", "URep::BasicModel");
-      Inheritance.Assert("URep::Transparent", "UBase::Object");
-      Inheritance.Globalise();
+      // Constructing a URep schema publishes the model hierarchy.
+      new Zaltario.URep.Update.Schema(true).Dispose();
     }
 
     [Fact]

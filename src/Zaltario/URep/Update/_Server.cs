@@ -1,9 +1,7 @@
 using UNET.Marshalling;
-using UNET.Marshalling.Language.CS;
 using System;
 using System.Collections.Generic;
 using Zaltario.UBase;
-using Zaltario.UBase.Diagnostics;
 using Zaltario.UCell;
 
 namespace Zaltario.URep.Update {
