@@ -3,46 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Zaltario.UBase;
-using Zaltario.UEvent;
-using Zaltario.UManager;
-using Zaltario.UContainer;
-using Zaltario.UData;
-using Zaltario.UExplore;
-using Zaltario.UImagePresenter;
-using Zaltario.UImagePresenter;
-using Zaltario.UBackground;
-using Zaltario.UChangeDetect;
 using Zaltario.UCell;
-using Zaltario.UNotification;
-using Zaltario.UArea;
-using Zaltario.UAreaData;
-using Zaltario.UAreaOrdering;
-using Zaltario.UBehaviourTree;
-using Zaltario.UDWell;
-using Zaltario.UDWell;
-using Zaltario.UDeviceActivityDetector;
-using Zaltario.UDeviceActivityDetector;
-using Zaltario.UDistance;
-using Zaltario.UKalman;
-using Zaltario.ULaser;
 using Zaltario.UName;
 using Zaltario.UName.Config;
 using Zaltario.UName;
-using Zaltario.UNotification;
-using Zaltario.UNotificationRouter;
-using Zaltario.UObjectTracker;
-using Zaltario.UObjectTracker;
-using Zaltario.UPhysics;
-using Zaltario.UPresence;
-using Zaltario.UPresence;
-using Zaltario.URule;
-using Zaltario.URule.Config;
-using Zaltario.URule.Map;
-using Zaltario.UWorkflow;
-using Zaltario.UWorkflow;
 using UNET;
 using UNET.TES;
-using OSS;
 
 namespace Zaltario.UName.Config
 {

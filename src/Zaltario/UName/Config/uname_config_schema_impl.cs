@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
-using UNET.Collections;
 
 using Zaltario.UBase;
 using Zaltario.UCell;
 
-using UNET.Gate;
 using UNET.Marshalling;
 using UNET.Services;
 using UNET.TES;

@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 
 using Zaltario.UBase;
 using Zaltario.UCell;
-using UNET.Collections;
-using UNET.Gate;
 using UNET.Marshalling;
 using UNET.Services;
 using UNET.TES;
