@@ -4,14 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 
 using Zaltario.UBase;              // Id, Symbol, Blob, Inheritance, Exception, Logging
-using Zaltario.UBase.Named;        // CursorTraits
 using Zaltario.UAssertionStore;    // Core datatypes: Tuple{2,3,4,5}, AssertionRow
 using Zaltario.UAssertionStore.Configuration; // Configuration tables.
 using Zaltario.UAssertionStore.Data; // PartitionSchema.
 
-using UNET.UStructures;
 using UNET.Marshalling;            // UBinaryReader/Writer
-using Zaltario.MiddlewareModel.Authorization;
 
 using MWConfSchema =                 // Type schemas
     Zaltario.UAssertionStore.Configuration.Schema;

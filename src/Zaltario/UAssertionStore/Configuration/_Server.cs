@@ -16,14 +16,14 @@ namespace Zaltario.UAssertionStore.Configuration
         private Server _server;
 
         internal _Server(Schema _zd, Zaltario.UAssertionStore.Configuration.Server _zs, string service_name)
-            : base(_zd._zd, (System.Net.IPEndPoint)UNET.TES.MulticastAssignment.AssignMcast(service_name), service_name, "UAssertionStore", "Configuration", 0U, true)
+            : base(_zd._schema, (System.Net.IPEndPoint)UNET.TES.MulticastAssignment.AssignMcast(service_name), service_name, "UAssertionStore", "Configuration", 0U, true)
         {
             this._schema = _zd;
             this._server = _zs;
         }
 
         internal _Server(Schema _zd, Zaltario.UAssertionStore.Configuration.Server _zs, string service_name, Zaltario.UCell.Cell cell)
-            : base(_zd._zd, (System.Net.IPEndPoint)UNET.TES.MulticastAssignment.AssignMcast(service_name), cell, service_name, "UAssertionStore", "Configuration", 0U, true)
+            : base(_zd._schema, (System.Net.IPEndPoint)UNET.TES.MulticastAssignment.AssignMcast(service_name), cell, service_name, "UAssertionStore", "Configuration", 0U, true)
         {
             this._schema = _zd;
             this._server = _zs;

@@ -208,7 +208,7 @@ namespace Zaltario.UAssertionStore.Data
         /// The request body order is operation symbol, arguments, then invocation data; the server
         /// unmarshals in that same order.
         /// </summary>
-        public void persistent_assert(Zaltario.UAssertionStore.Data.AssertionRow row)
+        public void persistent_assert(Zaltario.UAssertionStore.AssertionRow row)
         {
             if (_zc == null)
                 throw new ClientException("Attempt to invoke remote procedure persistent_assert on disconnected client schema", "UAssertionStore%Data");
@@ -226,7 +226,7 @@ namespace Zaltario.UAssertionStore.Data
             UBinaryReader _source = new UBinaryReader(stream);
         }
 
-        public void persistent_retract(Zaltario.UAssertionStore.Data.AssertionRow row)
+        public void persistent_retract(Zaltario.UAssertionStore.AssertionRow row)
         {
             if (_zc == null)
                 throw new ClientException("Attempt to invoke remote procedure persistent_retract on disconnected client schema", "UAssertionStore%Data");
@@ -267,12 +267,12 @@ namespace Zaltario.UAssertionStore.Data
         /// <summary>
         /// Both lists go in one request, assertions first and retractions second.
         /// </summary>
-        public void persistent_apply_batch(List<Zaltario.UAssertionStore.Data.AssertionRow> to_assert, List<Zaltario.UAssertionStore.Data.AssertionRow> to_retract)
+        public void persistent_apply_batch(List<Zaltario.UAssertionStore.AssertionRow> to_assert, List<Zaltario.UAssertionStore.AssertionRow> to_retract)
         {
             if (_zc == null)
                 throw new ClientException("Attempt to invoke remote procedure persistent_apply_batch on disconnected client schema", "UAssertionStore%Data");
-            TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.Data.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow> to_assert___ = new TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.Data.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow>();
-            TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.Data.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow> to_retract___ = new TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.Data.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow>();
+            TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow> to_assert___ = new TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow>();
+            TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow> to_retract___ = new TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow>();
             MemoryStream _stream = new MemoryStream();
             BinaryWriter _sink = new UBinaryWriter(_stream);
             new TalreLio.Zaltario.UBase.Symbol().Marshall(_sink, new Symbol("UAssertionStore::Data::persistent_apply_batch"));
@@ -285,7 +285,7 @@ namespace Zaltario.UAssertionStore.Data
             UBinaryReader _source = new UBinaryReader(stream);
         }
 
-        public void transient_assert(Zaltario.UAssertionStore.Data.AssertionRow row)
+        public void transient_assert(Zaltario.UAssertionStore.AssertionRow row)
         {
             if (_zc == null)
                 throw new ClientException("Attempt to invoke remote procedure transient_assert on disconnected client schema", "UAssertionStore%Data");
@@ -300,7 +300,7 @@ namespace Zaltario.UAssertionStore.Data
             _zc.Invoke(_stream, true);
         }
 
-        public void transient_retract(Zaltario.UAssertionStore.Data.AssertionRow row)
+        public void transient_retract(Zaltario.UAssertionStore.AssertionRow row)
         {
             if (_zc == null)
                 throw new ClientException("Attempt to invoke remote procedure transient_retract on disconnected client schema", "UAssertionStore%Data");
@@ -328,12 +328,12 @@ namespace Zaltario.UAssertionStore.Data
             _zc.Invoke(_stream, true);
         }
 
-        public void transient_apply_batch(List<Zaltario.UAssertionStore.Data.AssertionRow> to_assert, List<Zaltario.UAssertionStore.Data.AssertionRow> to_retract)
+        public void transient_apply_batch(List<Zaltario.UAssertionStore.AssertionRow> to_assert, List<Zaltario.UAssertionStore.AssertionRow> to_retract)
         {
             if (_zc == null)
                 throw new ClientException("Attempt to invoke remote procedure transient_apply_batch on disconnected client schema", "UAssertionStore%Data");
-            TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.Data.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow> to_assert___ = new TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.Data.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow>();
-            TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.Data.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow> to_retract___ = new TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.Data.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow>();
+            TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow> to_assert___ = new TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow>();
+            TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow> to_retract___ = new TalreLio.System.Collections.Generic.List<Zaltario.UAssertionStore.AssertionRow, TalreLio.Zaltario.UAssertionStore.AssertionRow>();
             MemoryStream _stream = new MemoryStream();
             BinaryWriter _sink = new UBinaryWriter(_stream);
             new TalreLio.Zaltario.UBase.Symbol().Marshall(_sink, new Symbol("UAssertionStore::Data::transient_apply_batch"));
