@@ -74,7 +74,7 @@ namespace UNET.TES
         if (clients.Count > 0)
         {
           byte[] update = Encode(changes);
-          foreach (Client client in clients)
+          foreach (Client client in clients.ToArray())
             client.schema.Apply(client.schema.Decode(update), false);
         }
         foreach (Change change in changes)

@@ -137,9 +137,8 @@ namespace UNET.TES
       lock (schema.sync)
       {
         rows = tableMarshaller.Unmarshall(new BinaryReader(new MemoryStream(data)));
-        foreach (ulong id in rows.Keys)
-          if ((long)id > Interlocked.Read(ref lastId))
-            Interlocked.Exchange(ref lastId, (long)id);
+        if (rows.Count > 0)
+          Interlocked.Exchange(ref lastId, Math.Max(Interlocked.Read(ref lastId), (long)rows.Keys.Max()));
       }
     }
   }
