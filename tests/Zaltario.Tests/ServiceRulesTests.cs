@@ -116,6 +116,23 @@ namespace Zaltario.Tests
     }
 
     [Fact]
+    public void AClientConnectedTwiceGetsEachCommitOnce()
+    {
+      using (var client = new Schema(false))
+      {
+        var server = new Schema(false);
+        server.ConnectAsServer(new CellDataService(), false, 1, 0);
+        using (new Serving(server, server.Dispatch))
+        {
+          client.ConnectAsClient();
+          client.ConnectAsClient();
+          Assert.True(client.apply_event(CellDataTests.Event(CellDataTests.Tag1, 1)));
+          Assert.Equal(new[] { 1 }, Seconds(client));
+        }
+      }
+    }
+
+    [Fact]
     public void ReadTransactionNeedsAConnectedSchemaWithData()
     {
       using (var disconnected = new Schema(false))

@@ -53,6 +53,16 @@ namespace Zaltario.Tests
       one++;
       Assert.Equal(2UL, one.Tag.PhysicalId);
       Assert.True(one == two);
+      foreach (var step in new[] { new[] { "EPC-96::00000000000000000000000A", "EPC-96::00000000000000000000000B" },
+                                   new[] { "EPC-96::00000000000000000000003F", "EPC-96::000000000000000000000040" },
+                                   new[] { "EPC-64::00000000DEADBEEF", "EPC-64::00000000DEADBEF0" } })
+      {
+        var tag = new TagIdWrapper(Parse(step[0]));
+        var next = tag;
+        next++;
+        Assert.Equal(step[1], next.Tag.ToString());
+        Assert.True(next > tag);
+      }
     }
 
     [Fact]

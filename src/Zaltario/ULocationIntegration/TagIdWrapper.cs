@@ -95,7 +95,6 @@ namespace Zaltario.ULocationIntegration
 
     /**
     * Increment operator.  Returns the next tag in the EPC-series.
-    * Namespace tags will be converted to 12-digit tags in the returned reference.
     **/
     public static TagIdWrapper operator ++(TagIdWrapper tagIdWrapper)
     {
@@ -129,15 +128,7 @@ namespace Zaltario.ULocationIntegration
         Zaltario.UBase.Id bufferId = new Zaltario.UBase.Id();
         bufferId.FromString(buffer.ToString());
 
-        Tag tag;
-        // The incremented Id text is reparsed as tag text; if that fails, the original wrapper is
-        // returned unchanged.
-        if (!Tag.CreateTagFromString(buffer.ToString(), out tag))
-        {
-          return tagIdWrapper;
-        }
-
-        return new TagIdWrapper(tag);
+        return new TagIdWrapper(new Tag(bufferId, tagIdWrapper.Tag.DynamicType, 0x033468AB /* Tag.Cookie */));
       }
       else
       {

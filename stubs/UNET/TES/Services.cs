@@ -60,6 +60,10 @@ namespace UNET.TES
     /// </summary>
     public void Sync()
     {
+      // A schema keeps one connection: this one takes the place of the one it had.
+      if (schema.connection != null && schema.connection != this)
+        schema.connection.Dispose();
+      schema.connection = this;
       Server server = Server.Find(serviceName);
       if (server == null)
         return;
