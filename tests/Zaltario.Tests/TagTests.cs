@@ -72,6 +72,8 @@ namespace Zaltario.Tests
       var epc = new TagIdWrapper(Parse("EPC-64::0123456789ABCDEF"));
       Assert.Throws<Tag.NamespaceException>(() => plain.CompareTo(epc));
       Assert.False(plain.Equals(epc));
+      Assert.False(plain == epc);
+      Assert.True(plain != epc);
     }
   }
 }

@@ -486,7 +486,7 @@ namespace Zaltario.ULocationIntegration
           ulong retVal = 0;
           for (int i = 0; i < value.Length; i += 3)
           {
-            uint v = Convert.ToUInt32(value.Substring(i, 3));
+            byte v = Convert.ToByte(value.Substring(i, 3));
             retVal = (retVal << 8) + v;
           }
           return retVal;
@@ -510,12 +510,13 @@ namespace Zaltario.ULocationIntegration
     /// <param name="id">The returned tag ID.</param>
     /// <returns>The return code from the call.  true for success.</returns>
     [Obsolete("Instead use the alternative versions which return 0 on invalid strings, or throw FormatException or OverflowException")]
-    public static bool StringToId(string value, ulong id)
+    public static bool StringToId(string value, out ulong id)
     {
       if (FindFirstNotOf(value, ":-0") == -1)
       {
         if (value.IndexOf("0") == -1)
         {
+          id = 0;
           return false;
         }
         id = 0;

@@ -28,7 +28,7 @@ namespace Zaltario.ULocationIntegration
       // Two nulls are equal; one null and one non-null are not.
       if (!ReferenceEquals(x, null) && !ReferenceEquals(y, null))
       {
-        return (x.CompareTo(y) == 0);
+        return x.Equals(y);
       }
       else
       {
