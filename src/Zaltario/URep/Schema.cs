@@ -365,8 +365,7 @@ namespace Zaltario.URep {
 				// Persistence is set up before the server is created, so persisted data is loaded
 				// under the same service name the server then registers.
 				CreateSchemaContents(service_impl,persistent,service_name,schema_major_version,schema_minor_version);
-				// Any previous server connection is disposed before it is replaced.
-				if (_zs!=null) { _zs.Dispose(); }
+				// Any previous server connection is replaced without being disposed here.
 				_zs = new _Server(this,service_impl,service_name);
 			}
 
@@ -391,7 +390,6 @@ namespace Zaltario.URep {
 				// null cell throws here, before anything is created.
 				string service_name=cell.Id.ToString()+"%URep%Update";
 				CreateSchemaContents(service_impl,persistent,service_name,schema_major_version,schema_minor_version);
-				if (_zs!=null) { _zs.Dispose(); }
 				_zs = new _Server(this,service_impl,service_name,cell);
 			}
 			

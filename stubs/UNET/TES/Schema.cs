@@ -39,6 +39,7 @@ namespace UNET.TES
     internal readonly List<Action<Proposal>> constraints = new List<Action<Proposal>>();
     internal Persistent persistent;
     internal Client connection;
+    internal Server server;
     private readonly List<Client> clients = new List<Client>();
     private readonly bool dataless;
     private readonly List<CommitEventHandler> commitHandlers = new List<CommitEventHandler>();

@@ -113,12 +113,16 @@ namespace UNET.TES
     {
       this.schema = schema;
       this.serviceName = serviceName;
+      // A schema keeps one server: this one takes the place of the one it had.
+      if (schema.server != null)
+        schema.server.Dispose();
       lock (services)
       {
         if (services.ContainsKey(serviceName))
           throw new InvalidOperationException("service " + serviceName + " is served already");
         services[serviceName] = this;
       }
+      schema.server = this;
     }
 
     public Server(Schema schema, IPEndPoint endpoint, Zaltario.UCell.Cell cell, string serviceName, string module, string schemaName, uint a, bool b)
